@@ -132,12 +132,14 @@ namespace CylaRio.FritzBox
                 try
                 {
                     client = new TcpClient();
-                    // The connect has one second to complete; on timeout the client is left as is
-                    // and FritzBoxException is raised.
-                    if (!client.BeginConnect(host, port, null, null).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))
+                    // The connect has one second to complete; on timeout or refusal the client is
+                    // left as is and FritzBoxException is raised.
+                    IAsyncResult connecting = client.BeginConnect(host, port, null, null);
+                    if (!connecting.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))
                     {
                         throw new Exception();
                     }
+                    client.EndConnect(connecting);
                 }
                 catch
                 {
@@ -193,7 +195,7 @@ namespace CylaRio.FritzBox
                             // national form that PrepareConnection produced.
                             if (dialedNumber == mytel)
                             {
-                                CallEvent(this, new CallEvent(callId, CallEventState.DIALING.ToString(),
+                                CallEvent(this, new CallEvent(callId, CallEventState.Dialing.ToString(),
                                     DateTime.Now, dialedNumber, string.Empty, callerId, string.Empty));
                             }
                         }
