@@ -36,6 +36,23 @@ namespace CylaRio.Tests
             process.StandardInput.Flush();
         }
 
+        /// <summary>Runs a stand-in that ends by itself, such as the TORDEREL exports alone.</summary>
+        public static void Run(string script, string arguments)
+        {
+            using (Process run = Process.Start(new ProcessStartInfo("python3", Path.Combine(Root, "stubs", script) + " " + arguments) { UseShellExecute = false }))
+            {
+                run.WaitForExit();
+            }
+        }
+
+        /// <summary>A new application-data folder (XDG_CONFIG_HOME) for this process.</summary>
+        public static string NewAppData()
+        {
+            string dir = TempDir();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            return dir;
+        }
+
         public static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "cylario-" + Guid.NewGuid().ToString("N"));

@@ -39,7 +39,7 @@ namespace CylaRio.FritzBox
             try
             {
                 // If parsing fails, the catch leaves mytel as given, unnormalised.
-                PhoneNumber countryNumberProto = phoneNumberUtil.Parse(_mytel, _countryCode);
+                PhoneNumbers.PhoneNumber countryNumberProto = phoneNumberUtil.Parse(_mytel, _countryCode);
                 // Only the "+49" prefix is swapped for a leading 0; numbers from other countries
                 // stay in E.164 form with the plus sign.
                 mytel = phoneNumberUtil.Format(countryNumberProto, PhoneNumberFormat.E164).Replace("+49", "0");

@@ -1,0 +1,8 @@
+namespace CylaRio.Domain
+{
+    public enum CallDirection
+    {
+        Inbound,
+        Outbound
+    }
+}
