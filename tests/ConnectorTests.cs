@@ -18,6 +18,11 @@ namespace CylaRio.Tests
     {
         private readonly string log = Path.Combine(StandIn.TempDir(), "calls.log");
 
+        public TorderelTests()
+        {
+            Gui.ForgetHandlers();
+        }
+
         public void Dispose()
         {
             TorderelController.CloseConnections();

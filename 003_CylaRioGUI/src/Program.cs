@@ -95,14 +95,14 @@ namespace CylaRio.GUI
                 else 
                 {
                     // Einstellungen hochziehen falls nötig
-                    if (Settings.Default.SettingsNeedUpgrade)
+                    if (Properties.Settings.Default.SettingsNeedUpgrade)
                     {
                         try
                         {
-                            Settings.Default.Upgrade();
+                            Properties.Settings.Default.Upgrade();
                             // Reload makes the in-memory values match what Upgrade copied from the
                             // previous settings.
-                            Settings.Default.Reload();
+                            Properties.Settings.Default.Reload();
                         }
                         catch (Exception)
                         {
@@ -112,9 +112,9 @@ namespace CylaRio.GUI
                         {
                             // The flag is cleared in finally so a failed upgrade is not retried on
                             // every start.
-                            Settings.Default.SettingsNeedUpgrade =
+                            Properties.Settings.Default.SettingsNeedUpgrade =
                                 false;
-                            Settings.Default.Save();
+                            Properties.Settings.Default.Save();
                         }
                     }
 

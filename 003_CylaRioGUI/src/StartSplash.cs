@@ -10,7 +10,6 @@ using CylaRio.Service;
 using CylaRio.ITorderel;
 using CylaRio.IStarface;
 using CylaRio.FritzBox;
-using CylaRio.TAPI;
 using CylaRio.Webhook;
 using System.Linq;
 using System.IO.Pipes;
