@@ -101,13 +101,14 @@ namespace CylaRio.Tests
             return CylaRio.GUI.Properties.Settings.Default;
         }
 
-        /// <summary>Drops the handlers that earlier program instances left in the static factory and connector.</summary>
+        /// <summary>Drops the handlers that earlier program instances left in the static factory, connector and hotkey.</summary>
         public static void ForgetHandlers()
         {
             foreach (string name in new[] { "callEventHandler", "callIdChangedEventHandler", "connectionStateHandler" })
             {
                 typeof(PbxControllerFactory).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
+            typeof(HotKeyManager).GetField("HotKeyPressed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             ((System.Collections.IList)typeof(CylaRio.ITorderel.TorderelController).GetField("dialHandlers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         }
 
@@ -115,6 +116,17 @@ namespace CylaRio.Tests
         {
             Do(() => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); loop.ExitThread(); });
             thread.Join(5000);
+            ForgetBalloon();
+        }
+
+        /// <summary>
+        /// Mono's theme closes the balloon still shown before it shows the next, and fails there (the close clears the
+        /// field it then disposes): forget the shown one before an action that shows another.
+        /// </summary>
+        public static void ForgetBalloon()
+        {
+            object theme = typeof(Form).Assembly.GetType("System.Windows.Forms.ThemeEngine").GetProperty("Current", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+            theme.GetType().GetField("balloon_window", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy).SetValue(theme, null);
         }
     }
 }
