@@ -80,10 +80,11 @@ namespace CylaRio.Tests
                 gui.Do(() => new AlreadyRunning().Show());
 
                 string[] infos = gui.Do(() => Application.OpenForms.OfType<Info>().Select(f => string.Join("|", Gui.Controls(f).Select(c => c.Text))).ToArray());
-                Assert.Equal("CylaRio|Version 1.0.0|Telefonanlage: WebhookController|OK", infos[0]);
-                Assert.Equal("CylaRio|Version 1.0.0|Keine Telefonanlage verbunden.|OK", infos[1]);
+                string product = Application.ProductName + "|Version " + Application.ProductVersion + "|";
+                Assert.Equal(product + "Telefonanlage: WebhookController|OK", infos[0]);
+                Assert.Equal(product + "Keine Telefonanlage verbunden.|OK", infos[1]);
                 Form running = gui.Find("AlreadyRunning");
-                Assert.StartsWith("CylaRio läuft bereits.", gui.Do(() => Gui.Controls(running).First().Text));
+                Assert.StartsWith(Application.ProductName + " läuft bereits.", gui.Do(() => Gui.Controls(running).First().Text));
                 gui.Click(running, "OK");
                 Assert.Null(gui.Do(() => Application.OpenForms.OfType<AlreadyRunning>().FirstOrDefault()));
             }

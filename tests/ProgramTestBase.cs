@@ -19,6 +19,8 @@ namespace CylaRio.Tests
         internal readonly CylaRio.GUI.Properties.Settings settings = Gui.FreshSettings();
         protected readonly string dir = StandIn.TempDir();
         protected readonly List<StandIn> standIns = new List<StandIn>();
+        /// <summary>Prefixes the call ids of this test: the call repository lives as long as the process.</summary>
+        protected readonly string run = Guid.NewGuid().ToString("N");
         protected StartSplash splash;
 
         protected ProgramTestBase()
@@ -60,6 +62,7 @@ namespace CylaRio.Tests
         protected void Start(string tel = null)
         {
             settings.Save();
+            ContactRepository.Instance.Clear();
             Gui.ForgetHandlers();
             UIUtils.ActivePbxController = null;
             splash = gui.StartBehindLicence(tel);
@@ -78,7 +81,7 @@ namespace CylaRio.Tests
         {
             var handler = (PbxCallEventHandler)typeof(PbxControllerFactory).GetField("callEventHandler", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Gui.ForgetBalloon();
-            handler(null, new CallEvent(id, state.ToString(), DateTime.Now, called, "", caller, ""));
+            handler(null, new CallEvent(run + id, state.ToString(), DateTime.Now, called, "", caller, ""));
         }
 
         protected string[] Lines(string name, int count)

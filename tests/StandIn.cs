@@ -82,7 +82,7 @@ namespace CylaRio.Tests
 
         private static string FindRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(typeof(StandIn).Assembly.Location);
             while (!File.Exists(Path.Combine(dir, "CylaRio.sln")))
             {
                 dir = Path.GetDirectoryName(dir);
