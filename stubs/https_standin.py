@@ -77,13 +77,12 @@ class Handler(BaseHTTPRequestHandler):
 
 def main():
     global args
-    here = os.path.dirname(os.path.abspath(__file__))
     p = argparse.ArgumentParser()
     p.add_argument("--port", type=int, default=443)
     p.add_argument("--log", required=True)
     p.add_argument("--api-id", default="")
     p.add_argument("--api-key", default="")
-    p.add_argument("--cert", default=os.environ.get("CYLARIO_CERTS", os.path.join(here, "..", ".certs")))
+    p.add_argument("--cert", default=os.environ.get("CYLARIO_CERTS", os.path.expanduser("~/.cylario/certs")))
     args = p.parse_args()
     server = ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
     ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
