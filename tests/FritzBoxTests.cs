@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using CylaRio.Domain;
 using CylaRio.FritzBox;
 using Xunit;
@@ -49,6 +51,21 @@ namespace CylaRio.Tests
         {
             Assert.Throws<FritzBoxException>(() => Prepared().OpenConnection());
             Assert.Empty(states);
+        }
+
+        [Fact]
+        public void RouterClosingTheConnection_EndsTheListener()
+        {
+            IPbxController pbx = Prepared();
+            using (new StandIn("fritzbox_monitor.py", "--port 1012"))
+            {
+                pbx.OpenConnection();
+                System.Threading.Thread.Sleep(300);
+            }
+            TimeSpan before = Process.GetCurrentProcess().TotalProcessorTime;
+            System.Threading.Thread.Sleep(1000);
+            Assert.True(Process.GetCurrentProcess().TotalProcessorTime - before < TimeSpan.FromMilliseconds(500));
+            pbx.CloseConnection();
         }
     }
 }

@@ -133,7 +133,7 @@ namespace CylaRio.FritzBox
                 {
                     client = new TcpClient();
                     // The connect has one second to complete; on timeout or refusal the client is
-                    // left as is and FritzBoxException is raised.
+                    // closed and FritzBoxException is raised.
                     IAsyncResult connecting = client.BeginConnect(host, port, null, null);
                     if (!connecting.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))
                     {
@@ -143,6 +143,7 @@ namespace CylaRio.FritzBox
                 }
                 catch
                 {
+                    client.Close();
                     throw new FritzBoxException();
                 }
             }
@@ -150,11 +151,12 @@ namespace CylaRio.FritzBox
             public void CloseClient()
             {
                 // Clearing the flag alone does not stop a blocked Read; closing the stream makes
-                // Read throw so the loop can see the flag.
+                // Read throw so the loop can see the flag. The stream is null until the listener
+                // thread has fetched it.
                 running = false;
                 try
                 {
-                    stream.Close();
+                    stream?.Close();
                     client.Close();
                 }
                 catch
@@ -169,14 +171,18 @@ namespace CylaRio.FritzBox
                     {
                         if (stream == null)
                         {
-                            // The stream is fetched lazily on the listener thread, so CloseClient
-                            // called before the first read finds it null and skips closing the
-                            // client.
+                            // The stream is fetched lazily on the listener thread; CloseClient
+                            // called before that closes the client alone.
                             stream = client.GetStream();
                         }
                         byte[] bytes = new byte[2048];
                         // Waiting for server response  
                         int bytesRead = stream.Read(bytes, 0, bytes.Length);
+                        if (bytesRead == 0)
+                        {
+                            // The router closed the connection.
+                            break;
+                        }
                         response = Encoding.ASCII.GetString(bytes, 0, bytesRead);
                         char[] delimiterChars = { ';' };
                         string[] parts = response.Split(delimiterChars);
@@ -200,6 +206,11 @@ namespace CylaRio.FritzBox
                             }
                         }
 
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        // The connection was reset, or closed by CloseClient.
+                        break;
                     }
                     catch
                     {
