@@ -44,12 +44,12 @@ namespace CylaRio.Tests
             return Lines("https.log", count).Where(l => l.Contains("webhook")).Select(l => l.Split('"')[15]).ToArray();
         }
 
-        /// <summary>TORDEREL with Anna (SDD, two numbers) and an institution.</summary>
-        protected StandIn Torderel()
+        /// <summary>TORDEREL with Anna (SDD, two numbers), an institution and more arguments.</summary>
+        protected StandIn Torderel(string more = "")
         {
             settings.UseTORDEREL = true;
             return Add(new StandIn("torderel.py", "--log " + Path.Combine(dir, "torderel.log") + " --appdata " + Environment.GetEnvironmentVariable("XDG_CONFIG_HOME")
-                + " --adressat '17;Anna Schmidt;030 1112222,0170 3334444' --institution 'I-9;Praxis Nord;040 5556666'"));
+                + " --adressat '17;Anna Schmidt;030 1112222,0170 3334444' --institution 'I-9;Praxis Nord;040 5556666'" + more));
         }
 
         protected StandIn Add(StandIn standIn)

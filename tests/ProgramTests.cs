@@ -19,13 +19,17 @@ namespace CylaRio.Tests
         [Fact]
         public void PbtelLink_AtStartAndThroughThePipe_IsDialled()
         {
-            Https();
+            StandIn https = Https();
             Start("pbtel://0301234567");
             Assert.Equal(new[] { "0301234567" }, Dialled(1));
+            https.Dispose();
+            standIns.Remove(https);
 
-            foreach (string link in new[] { "pbtel://", "pbtel://0307654321" })
+            // The first dial fails with the webhook server down; it is back for the tel: link.
+            foreach (string link in new[] { "pbtel://0309999999", "pbtel://", "tel:0307654321" })
             {
                 Thread.Sleep(500);
+                if (link == "pbtel://") Https();
                 using (NamedPipeClientStream pipe = new NamedPipeClientStream("pridaniaCLIENTPipeToSingleton"))
                 {
                     pipe.Connect(5000);
@@ -143,6 +147,7 @@ namespace CylaRio.Tests
             Assert.True(StandIn.WaitFor(() => CallWindows() == 1));
 
             settings.onlyCRMNotification = true;
+            settings.AutoSelectFirstContact = true;
             PbxEvent("b", CallEventState.Dialing, "0309999999");
             Assert.Contains("Eingehender Anruf: Klicken Sie hier, um die CRM-Infos zu 0309999999 zu öffnen.", Balloons());
 
@@ -153,6 +158,8 @@ namespace CylaRio.Tests
             PbxEvent("d", CallEventState.Dialing, "0301112222");
             Assert.Equal(2, CallWindows());
             PbxEvent("d", CallEventState.Connected, "0301112222");
+            Assert.Equal(3, CallWindows());
+            PbxEvent("e", CallEventState.Dialing, "");
             Assert.Equal(3, CallWindows());
         }
     }
@@ -198,7 +205,7 @@ namespace CylaRio.Tests
         public void MasterData_ReadAndUploadedAtStart_RereadFromSettings()
         {
             Https();
-            Torderel();
+            Torderel(" --adressat '18;Ohne Nummer;'");
             settings.useTorderelPbContacts = true;
             settings.ConnectorId = "CONNECTOR-00001";
             Start();

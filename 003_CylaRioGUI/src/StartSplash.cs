@@ -231,8 +231,11 @@ namespace CylaRio.GUI
                             givenName = "";
                         }
 
-                        // First() throws when a contact has no phone number, which ends the whole
-                        // upload.
+                        // A contact without a phone number has nothing to dial and is skipped.
+                        if (contact.PhoneNumbers.Count == 0)
+                        {
+                            continue;
+                        }
                         var phone = "WORK:" + contact.PhoneNumbers.First().ToString();
                         // Commas are dropped from every field rather than quoted, so each row
                         // keeps exactly five comma-separated columns.
@@ -470,8 +473,7 @@ namespace CylaRio.GUI
                 }
 
                 // Both numbers are normalised to E.164 using the configured region; a number that
-                // will not parse throws a NumberParseException, which the
-                // InvalidOperationException handler does not catch.
+                // will not parse, such as an anonymous caller's, throws a NumberParseException.
                 PhoneNumbers.PhoneNumber europeanNumberProto = phoneUtil.Parse(e.CallerNumber, Properties.Settings.Default.countryCode);
                 e.CallerNumber = phoneUtil.Format(europeanNumberProto, PhoneNumbers.PhoneNumberFormat.E164);
 
@@ -480,7 +482,7 @@ namespace CylaRio.GUI
 
                 thisCall = cs.UpdateOrInsert(e);
             }
-            catch (InvalidOperationException Ex)
+            catch (Exception Ex) when (Ex is InvalidOperationException || Ex is NumberParseException)
             {
                 // Rufnummer, um die es sich nicht lohnt, eine Fenster zu öffnen.
                 return;
@@ -550,14 +552,18 @@ namespace CylaRio.GUI
                         {
                             // Silent mode only sends a GET to the URL and throws the response
                             // away; no browser opens.
-                            WebClient wc = new WebClient();
-                            wc.DownloadString(url);
-                          
+                            using (WebClient wc = new WebClient())
+                            {
+                                wc.DownloadString(url);
+                            }
                         }
                         else
                         {
                             Process.Start(url);
                         }
+                        // Set only when the URL was opened, so the balloon or call window below
+                        // still appears for this call when opening failed.
+                        thisCall.WasShownToUser = true;
                     }
                     catch (NullReferenceException refException)
                     {
@@ -567,19 +573,15 @@ namespace CylaRio.GUI
                     {
                         
                     }
-                    // Set only when a URL was opened, so the balloon or call window below can
-                    // still appear for this call.
-                    thisCall.WasShownToUser = true;
                 }
    
             }
 
           
-            // With AutoSelectFirstContact, First() throws when there are no possible contacts at
-            // all.
+            // With AutoSelectFirstContact and no possible contacts at all, the contact stays empty.
             if (thisCall.PossibleContacts.Count == 1 || Properties.Settings.Default.AutoSelectFirstContact)
             {
-                thisCall.Contact = thisCall.PossibleContacts.First<Contact>();
+                thisCall.Contact = thisCall.PossibleContacts.FirstOrDefault<Contact>();
             }
             else
             {
@@ -950,14 +952,22 @@ namespace CylaRio.GUI
 
                     StreamReader reader = new StreamReader(namedPipeServerStream);
 
-                    string strtel = reader.ReadLine();
+                    try
+                    {
+                        string strtel = reader.ReadLine();
 
-                    // Runs on the pipe task thread, not the UI thread.
-                    handleCallByArgs(strtel);
-                 
-
-                    reader.Close();
-                    namedPipeServerStream.Close();
+                        // Runs on the pipe task thread, not the UI thread.
+                        handleCallByArgs(strtel);
+                    }
+                    catch (Exception e)
+                    {
+                        // A failed read or dial must not end the loop: later links still come here.
+                    }
+                    finally
+                    {
+                        reader.Close();
+                        namedPipeServerStream.Close();
+                    }
                 }
             });
         }
@@ -965,12 +975,13 @@ namespace CylaRio.GUI
         {
             if (tel != null)
             {
-                string[] telParts = tel.Split('/');
-                if (telParts.Length < 3 || telParts[2].Trim().Length == 0)
+                // The number follows the scheme: pbtel://number, or tel:number and callto:number.
+                string[] telParts = tel.Split(new[] { ':' }, 2);
+                if (telParts.Length < 2 || telParts[1].Trim('/').Trim().Length == 0)
                 {
                     return;
                 }
-                tel = telParts[2];
+                tel = telParts[1].Trim('/');
                 if (PbxController != null)
                 {
                     Console.WriteLine("Dialing from handler: " + tel);

@@ -201,14 +201,16 @@ namespace CylaRio.GUI
 
             // 2000 ms is the requested display time in milliseconds.
             notification.ShowBalloonTip(2000);
-            // The icon is hidden and disposed only once the balloon closes, so it stays in the
-            // tray until then.
-            notification.BalloonTipClosed += (sender, e) =>
+            // The icon is hidden and disposed only once the balloon closes or is clicked, so it
+            // stays in the tray until then.
+            EventHandler hide = (sender, e) =>
             {
                 NotifyIcon notify = (NotifyIcon)sender;
                 notify.Visible = false;
                 notify.Dispose();
             };
+            notification.BalloonTipClosed += hide;
+            notification.BalloonTipClicked += hide;
         }
 	}
 }
