@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using CylaRio.Domain;
 using CylaRio.Inopla;
 using Xunit;
@@ -21,11 +20,14 @@ namespace CylaRio.Tests
             string log = Path.Combine(StandIn.TempDir(), "https.log");
             using (new StandIn("https_standin.py", "--log " + log + " --api-id 4711 --api-key secret"))
             {
-                Prepared("secret").Dial("0301234567", "1");
+                IPbxController pbx = Prepared("secret");
+                pbx.Dial("0301234567", "1");
+                pbx.Dial("+49301234567", "2");
 
-                string entry = File.ReadAllLines(log).Single();
-                Assert.Contains("\"a_destination\": \"0301112222\"", entry);
-                Assert.Contains("\"b_destination\": \"0301234567\"", entry);
+                string[] entries = File.ReadAllLines(log);
+                Assert.Contains("\"a_destination\": \"0301112222\"", entries[0]);
+                Assert.Contains("\"b_destination\": \"0301234567\"", entries[0]);
+                Assert.Contains("\"b_destination\": \"+49301234567\"", entries[1]);
             }
         }
 

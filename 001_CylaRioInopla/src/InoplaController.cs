@@ -59,10 +59,10 @@ namespace CylaRio.Inopla
 
             // The API ID and key go into the URL path, so PrepareConnection must run before Dial;
             // otherwise both path segments are empty.
-            String strurl = prot + api + "/" + version + "/" + returntype + "/" + this._APIID + "/" + this._APIKEY + "/" + call;
+            String strurl = prot + api + version + "/" + returntype + "/" + this._APIID + "/" + this._APIKEY + "/" + call;
             // a_destination is rung first, then connected to b_destination; both numbers are
-            // appended as given, without encoding.
-            strurl = strurl + "?a_destination=" + this._MYNUM + "&b_destination=" + number;
+            // escaped, so a leading plus sign stays a plus sign.
+            strurl = strurl + "?a_destination=" + Uri.EscapeDataString(this._MYNUM) + "&b_destination=" + Uri.EscapeDataString(number);
 
             Uri url = new Uri(strurl);
             RestClient client = new RestClient(strurl);
