@@ -19,7 +19,7 @@ namespace CylaRio.FritzBox
 
         #endregion
 
-        #region construcotor
+        #region constructor
 
         public FritzBoxController()
         {

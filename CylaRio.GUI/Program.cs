@@ -51,11 +51,11 @@ namespace CylaRio.GUI
             AppDomain.CurrentDomain.UnhandledException +=
                 new UnhandledExceptionEventHandler(CatchAllUnhandledExceptionHandler);
 
-            string wtClicked = null;
+            string clickedLink = null;
 
             if (args.Length > 0)
             {
-                wtClicked = args[0].ToString();
+                clickedLink = args[0].ToString();
             }
 
             // The mutex is named after the product, so every launch on this session shares it;
@@ -67,7 +67,7 @@ namespace CylaRio.GUI
                 // Visual styles are set before this branch because both paths may show a form.
                 if (!isNew)
                 {
-                    if (wtClicked != null)
+                    if (clickedLink != null)
                     {
                         // schick die Nummer an die bereits laufende Instanz
                         NamedPipeClientStream npcs = new NamedPipeClientStream("pridaniaCLIENTPipeToSingleton");
@@ -81,7 +81,7 @@ namespace CylaRio.GUI
                         };
 
                         // Only args[0] is forwarded; the running instance receives it as one line.
-                        sw.WriteLine(wtClicked);
+                        sw.WriteLine(clickedLink);
                         sw.Close();
                         npcs.Close();
                     }
@@ -118,7 +118,7 @@ namespace CylaRio.GUI
                         }
                     }
 
-                    Application.Run(new StartSplash(wtClicked));
+                    Application.Run(new StartSplash(clickedLink));
                     // Released only after the splash loop ends, so a second launch stays blocked
                     // for the whole session of this instance.
                     mutex.ReleaseMutex();

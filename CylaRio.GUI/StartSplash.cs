@@ -45,8 +45,8 @@ namespace CylaRio.GUI
         private NotifyIcon TrayIcon;
         private ContextMenuStrip CM_Menu;
         private ToolStripMenuItem einstellungenToolStripMenuItem;
-        private ToolStripSeparator hilfeInfoToolStripMenuItem;
-        private ToolStripMenuItem hilfeInfoToolStripMenuItem1;
+        private ToolStripSeparator toolStripSeparator;
+        private ToolStripMenuItem hilfeInfoToolStripMenuItem;
         private ToolStripMenuItem beendenToolStripMenuItem;
 
         public StartSplash(string tel)
@@ -255,11 +255,11 @@ namespace CylaRio.GUI
 
                     // The CSV is sent as the in-memory bytes, named after the connector ID, to
                     // contacts/torderel/{connectorId} on the configured server.
-                    var dataString = ms.ToArray();
-                    var userId = Properties.Settings.Default.ConnectorId;
+                    var csvBytes = ms.ToArray();
+                    var connectorId = Properties.Settings.Default.ConnectorId;
                     var client = new RestClient("https://"+Properties.Settings.Default.pbClientServer+"/");
-                    var request = new RestRequest("contacts/torderel/"+userId, Method.POST);
-                    request.AddFile("file", dataString, userId, null);
+                    var request = new RestRequest("contacts/torderel/"+connectorId, Method.POST);
+                    request.AddFile("file", csvBytes, connectorId, null);
 
                     // Execute the request and retrieve the response
                     var response = client.Execute(request);
@@ -850,7 +850,7 @@ namespace CylaRio.GUI
             Quit();
         }
 
-        private void hilfeInfoToolStripMenuItem1_Click(object sender, EventArgs e)
+        private void hilfeInfoToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Program.InvokeIfRequired(this, new MethodInvoker
             (delegate ()
@@ -868,7 +868,7 @@ namespace CylaRio.GUI
             }));
         }
 
-        private void StartSplash_Shown(object sendet, EventArgs e){
+        private void StartSplash_Shown(object sender, EventArgs e){
             // Blocks the UI thread for 2 s so the splash can be seen, then hides the form and
             // leaves only the tray icon.
             Thread.Sleep(2000);
@@ -915,11 +915,11 @@ namespace CylaRio.GUI
                 key.SetValue("ApplicationDescription", "pridania CLIENT");
                 key.SetValue("ApplicationName", "pridania CLIENT");
 
-                using (var key2 = key.CreateSubKey("Capabilities"))
-                using (var key3 = key2.CreateSubKey("URLAssociations"))
+                using (var capabilitiesKey = key.CreateSubKey("Capabilities"))
+                using (var urlAssociationsKey = capabilitiesKey.CreateSubKey("URLAssociations"))
                 {
-                    key3.SetValue("tel", "pbtel");
-                    key3.SetValue("callto", "pbtel");
+                    urlAssociationsKey.SetValue("tel", "pbtel");
+                    urlAssociationsKey.SetValue("callto", "pbtel");
                 }
             }
 
@@ -1007,8 +1007,8 @@ namespace CylaRio.GUI
             this.TrayIcon = new NotifyIcon(this.components);
             this.CM_Menu = new ContextMenuStrip(this.components);
             this.einstellungenToolStripMenuItem = new ToolStripMenuItem();
-            this.hilfeInfoToolStripMenuItem = new ToolStripSeparator();
-            this.hilfeInfoToolStripMenuItem1 = new ToolStripMenuItem();
+            this.toolStripSeparator = new ToolStripSeparator();
+            this.hilfeInfoToolStripMenuItem = new ToolStripMenuItem();
             this.beendenToolStripMenuItem = new ToolStripMenuItem();
             this.CM_Menu.SuspendLayout();
             this.SuspendLayout();
@@ -1025,8 +1025,8 @@ namespace CylaRio.GUI
             // 
             this.CM_Menu.Items.AddRange(new ToolStripItem[] {
             this.einstellungenToolStripMenuItem,
+            this.toolStripSeparator,
             this.hilfeInfoToolStripMenuItem,
-            this.hilfeInfoToolStripMenuItem1,
             this.beendenToolStripMenuItem});
             this.CM_Menu.Name = "CM_Menu";
             this.CM_Menu.Size = new Size(181, 98);
@@ -1038,17 +1038,17 @@ namespace CylaRio.GUI
             this.einstellungenToolStripMenuItem.Text = "Einstellungen";
             this.einstellungenToolStripMenuItem.Click += new EventHandler(this.einstellungenToolStripMenuItem_Click);
             // 
+            // toolStripSeparator
+            // 
+            this.toolStripSeparator.Name = "toolStripSeparator";
+            this.toolStripSeparator.Size = new Size(177, 6);
+            // 
             // hilfeInfoToolStripMenuItem
             // 
             this.hilfeInfoToolStripMenuItem.Name = "hilfeInfoToolStripMenuItem";
-            this.hilfeInfoToolStripMenuItem.Size = new Size(177, 6);
-            // 
-            // hilfeInfoToolStripMenuItem1
-            // 
-            this.hilfeInfoToolStripMenuItem1.Name = "hilfeInfoToolStripMenuItem1";
-            this.hilfeInfoToolStripMenuItem1.Size = new Size(180, 22);
-            this.hilfeInfoToolStripMenuItem1.Text = "Hilfe/Info";
-            this.hilfeInfoToolStripMenuItem1.Click += new EventHandler(this.hilfeInfoToolStripMenuItem1_Click);
+            this.hilfeInfoToolStripMenuItem.Size = new Size(180, 22);
+            this.hilfeInfoToolStripMenuItem.Text = "Hilfe/Info";
+            this.hilfeInfoToolStripMenuItem.Click += new EventHandler(this.hilfeInfoToolStripMenuItem_Click);
             // 
             // beendenToolStripMenuItem
             // 
