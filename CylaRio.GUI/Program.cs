@@ -55,7 +55,7 @@ namespace CylaRio.GUI
 
             if (args.Length > 0)
             {
-                clickedLink = args[0].ToString();
+                clickedLink = args[0];
             }
 
             // The mutex is named after the product, so every launch on this session shares it;

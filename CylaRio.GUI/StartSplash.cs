@@ -299,7 +299,6 @@ namespace CylaRio.GUI
 
             System.Threading.Thread.Sleep(100);
 
-            IDataObject idat = null;
             Exception threadEx = null;
 
             string clipdata = string.Empty;
@@ -311,9 +310,6 @@ namespace CylaRio.GUI
               {
                   try
                   {
-                      idat = Clipboard.GetDataObject();
-
-
                       object data = Clipboard.GetDataObject().GetData(typeof(System.String));
                       // When the clipboard holds no text, data is null, the exception is kept in
                       // threadEx, and clipdata stays empty, so the parse below reports it as

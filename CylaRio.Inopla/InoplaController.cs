@@ -64,7 +64,6 @@ namespace CylaRio.Inopla
             // escaped, so a leading plus sign stays a plus sign.
             strurl = strurl + "?a_destination=" + Uri.EscapeDataString(this._MYNUM) + "&b_destination=" + Uri.EscapeDataString(number);
 
-            Uri url = new Uri(strurl);
             RestClient client = new RestClient(strurl);
             try
             {
